@@ -117,7 +117,6 @@ public class DFE : deEngine
 	{
 		if(!PhotonNetwork.isMasterClient) return;
 		if(difficulty != 4) AI();
-		roundTime = 30f;
 		
 		leftPopulation = populationLimit;
 		rightPopulation = populationLimit;

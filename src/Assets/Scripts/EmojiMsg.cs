@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EmojiMsg : MonoBehaviour
+{
+	public UISprite sprite;
+	public UISprite bg;
+}
