@@ -3,7 +3,12 @@
 // dotnet run --project example -- <difficulty 0-3, or 4 online> [unit id]
 using UnityEngine;
 
-int difficulty = int.Parse(args[0]);
+int difficulty = args.Length > 0 ? int.Parse(args[0]) : -1;
+if(difficulty < 0 || difficulty > 4)
+{
+	System.Console.WriteLine("usage: dotnet run --project example -- <difficulty 0-3, or 4 online> [unit id]");
+	return 1;
+}
 int unit = args.Length > 1 ? int.Parse(args[1]) : 0;
 Scene.Build();
 if(difficulty == 4) Scene.Online(unit);
@@ -12,7 +17,7 @@ gm.StartGame(difficulty);
 if(difficulty == 4) System.Console.WriteLine("Teams: " + gm.teamNameA + " vs " + gm.teamNameB);
 if(args.Length > 1) gm.Control(unit);
 
-float cap = 1800f;
+float cap = 900f;
 float roundTime = gm.roundTime;
 while(gm.gameRunning && gm.gameTime < cap)
 {
@@ -27,8 +32,10 @@ while(gm.gameRunning && gm.gameTime < cap)
 if(gm.gameRunning) System.Console.WriteLine($"Cap of {cap} s of game time reached: no side won");
 System.Console.WriteLine("HUD shows: " + Scene.Shown());
 foreach(int[] score in GameCenter.reported) System.Console.WriteLine($"Game Center got: {score[0]} s at difficulty {score[1]}");
+if(GameCenter.reported.Count == 0) System.Console.WriteLine("Game Center got no score");
 gm.LeaveGame();
 System.Console.WriteLine("After leaving, HUD shows: " + Scene.Shown());
+return 0;
 
 public static class Scene
 {
