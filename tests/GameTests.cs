@@ -121,11 +121,11 @@ public class GameTests
 		GameObject.Find("Player").GetComponent<PhotonView>().SerializeView(stream);
 		stream.isWriting = false;
 		GameObject other = new GameObject("Other client");
-		other.AddComponent<PhotonView>().SerializeView(stream);
+		PhotonView view = other.AddComponent<PhotonView>();
 		NetGame net = other.AddComponent<NetGame>();
 		net.gm = other.AddComponent<DFE>();
 		Player player = other.AddComponent<Player>();
-		other.GetComponent<PhotonView>().SerializeView(stream);
+		view.SerializeView(stream);
 		Assert.Equal(new object[] { gm.leftMoney, gm.rightIncome, gm.hpBarA, gm.teamNameB }, new object[] { net.gm.leftMoney, net.gm.rightIncome, net.gm.hpBarA, net.gm.teamNameB });
 		Assert.Equal(new[] { 5, 1, 1 }, new[] { player.id, player.selected, player.isLeft });
 
