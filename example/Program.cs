@@ -63,7 +63,7 @@ public static class Scene
 		hud.lose = Child(hud.gameObject, "lose");
 		foreach(GameObject panel in Panels()) panel.SetActive(false);
 
-		foreach(EnetityInfo info in new Grid().eneity)
+		foreach(EntityInfo info in new Grid().entities)
 		{
 			foreach(string side in new string[] { "A", "B" })
 			{

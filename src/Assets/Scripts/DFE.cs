@@ -151,9 +151,9 @@ public class DFE : deEngine
 	private void CreateUnit(int flag,int id)
 	{
 		if(!PhotonNetwork.isMasterClient) return;
-		if(id < 0 || id >= grid.eneity.Count) return;
+		if(id < 0 || id >= grid.entities.Count) return;
 
-		EnetityInfo info = grid.eneity[id] as EnetityInfo;
+		EntityInfo info = grid.entities[id] as EntityInfo;
 		Vector3 pos;
 		string side;
 
@@ -198,7 +198,7 @@ public class DFE : deEngine
 	//--------------------------------------------------------
 	public void EntityBorn(Troop troop)
 	{
-		EnetityInfo info = grid.eneity[troop.id] as EnetityInfo;
+		EntityInfo info = grid.entities[troop.id] as EntityInfo;
 
 		troop.game = this;
 		troop.transData.x = troop.transform.position.x;

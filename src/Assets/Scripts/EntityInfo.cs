@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EnetityInfo
+public class EntityInfo
 {
 	public string name;
 	public int id;
@@ -18,7 +18,7 @@ public class EnetityInfo
 	public int ss;
 	public string wss;
 	
-	public EnetityInfo(string name,int id,int cost,int population,int income,int hp,int armorTypeID
+	public EntityInfo(string name,int id,int cost,int population,int income,int hp,int armorTypeID
 	,int armor,float moveSpeed,int damage1,int damage2,float range,float weaponSpeed,int ss,string wss)
 	{
 		this.name = name;
