@@ -330,28 +330,28 @@ public class DFE : deEngine
 		}
 	
 		int id = 0;
-		int h1 = 0;
+		int lords = 0;
 		
 		if(factor > Random.value)
 		{
-			int d1 = teamA.Count;
+			int i = teamA.Count;
 			Hashtable table = new Hashtable();
 	
-			Troop temp;
+			Troop troop;
 			int key = -1;
 			int max = 0;
-			while(d1-- > 0)
+			while(i-- > 0)
 			{ 
-				temp = teamA[d1];
+				troop = teamA[i];
 				
-				if(!table.ContainsKey(temp.id)) table[temp.id] = 1;
-				else table[temp.id] = (int)(table[temp.id])+1;
-				if( ((int)table[temp.id]) > max ) 
+				if(!table.ContainsKey(troop.id)) table[troop.id] = 1;
+				else table[troop.id] = (int)(table[troop.id])+1;
+				if( ((int)table[troop.id]) > max ) 
 				{
-					max = (int)table[temp.id];
-					key = temp.id;
+					max = (int)table[troop.id];
+					key = troop.id;
 				}
-				if(temp.id == 14 || temp.id == 15) h1++;
+				if(troop.id == 14 || troop.id == 15) lords++;
 			}
 	
 			if(key == 0)
@@ -446,7 +446,7 @@ public class DFE : deEngine
 			else id = (int)(Random.value*8);
 		}
 
-		if(rightMoney > 15030 || h1 > 2) id = 15;		
+		if(rightMoney > 15030 || lords > 2) id = 15;		
 		p2[0] = id;
 	}
 	
